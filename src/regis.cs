@@ -109,6 +109,12 @@ namespace Sample
 			InitializeComponent();
 		}
 
+		[STAThread]
+		static void Main()
+		{
+			Application.Run(new regis());
+		}
+
 		private void regis_Load(object sender, System.EventArgs e)
 		{
 			optimizedCircularProgressControl1.Start();
