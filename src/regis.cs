@@ -227,7 +227,7 @@ namespace Sample
 				regKeys.SetValue("Adresse-serv7", "localhost");
 				regKeys.SetValue("port-serv7", "8000");
 				regKeys.SetValue("mdp-serv7", "changez-moi");
-				regKeys.SetValue("nom7", "StreamDifusion");
+				regKeys.SetValue("nom7", "StreamDiffusion");
 				regKeys.SetValue("genre7", "/");
 				regKeys.SetValue("url7", "http://www.radio.example");
 				regKeys.SetValue("mount-serv7", "/");
@@ -305,11 +305,6 @@ namespace Sample
 				regKeys.SetValue("Title9", "Flux 9");
 				regKeys.SetValue("Title10", "Flux 10");
 				regKeys.SetValue("EncodeTit", "1");
-
-				// The timer starts only after the last write succeeds. If any SetValue throws,
-				// control jumps to the catch, the tick never fires, and nothing in this class
-				// closes the form.
-				timer1.Start();
 			}  
 			catch(Exception ex)  
 			{
@@ -319,8 +314,10 @@ namespace Sample
 			}  
 			finally  
 			{
-				// Runs on both the success and the failure path.
+				// Runs on both the success and the failure path, after the error message has been
+				// acknowledged, so the form closes itself on the first tick either way.
 				regKey.Close();
+				timer1.Start();
 			}  
 		}
 
