@@ -119,11 +119,12 @@ namespace Sample
 		{
 			optimizedCircularProgressControl1.Start();
 			RegistryKey regKey = Registry.CurrentUser;
+			RegistryKey regKeys = null;
 			try  
 			{
 				// Opened writable because every value below is written. It returns null when the
 				// key does not exist yet, so it is created in that case.
-				RegistryKey regKeys = regKey.OpenSubKey("StreamDiff", true);
+				regKeys = regKey.OpenSubKey("StreamDiff", true);
 				if(regKeys == null)  
 				{  
 					regKeys = regKey.CreateSubKey("StreamDiff");
@@ -316,6 +317,8 @@ namespace Sample
 			{
 				// Runs on both the success and the failure path, after the error message has been
 				// acknowledged, so the form closes itself on the first tick either way.
+				if(regKeys != null)
+					regKeys.Close();
 				regKey.Close();
 				timer1.Start();
 			}  
